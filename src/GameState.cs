@@ -1,0 +1,9 @@
+/// <summary>
+/// The cursor's states; it starts with its hand free.
+/// </summary>
+public enum GameState
+{
+    handFree,
+    cableInHand,
+    menu
+}
