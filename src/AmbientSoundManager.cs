@@ -116,7 +116,7 @@ public class AudioManager : MonoBehaviour {
 
     void Start()
     {
-        instance.Play("Ambience");
+        instance.Play("ambience");
     }
 
     private void Update()
