@@ -71,7 +71,7 @@ public static class Program
                     break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is System.Reflection.TargetParameterCountException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is System.Reflection.TargetParameterCountException)
         {
             Console.WriteLine("cannot do: " + line);
         }
@@ -98,9 +98,9 @@ public static class Program
                 }
             }
             Animator animator = o.GetComponent<Animator>();
-            if (animator != null && animator.flags.Count > 0)
+            if (animator != null)
             {
-                parts += " flags " + string.Join(",", animator.flags.Select(f => f.Key + "=" + f.Value));
+                parts += " animator" + string.Concat(animator.flags.Select(f => " " + f.Key + "=" + f.Value));
             }
             if (o.GetComponent<Camera>() != null)
             {

@@ -16,12 +16,12 @@ public class FadeCanvas : MonoBehaviour
         if(instance == null)
         {
             instance = this;
+            setFade(true);
         }
         else
         {
             Destroy(this);
         }
-        setFade(true);
     }
 
     public void setFade(bool faded)

@@ -175,8 +175,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            Array.Clear(pressed);
-            NextFrame();
+            foreach (bool[] buttons in new[] { held, pressed, down, up }) Array.Clear(buttons);
             axes.Clear();
             mousePosition = new Vector3(0, 0, 0);
         }
@@ -196,7 +195,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void DrawRay(Vector3 start, Vector3 direction, Color color) { }

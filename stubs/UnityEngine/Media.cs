@@ -46,7 +46,7 @@ namespace UnityEngine
     /// <summary>Placeholder art: a clip is a length of silence.</summary>
     public class AudioClip : Object
     {
-        public float length { get; private set; }
+        internal float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, length = (float)lengthSamples / frequency };

@@ -141,7 +141,7 @@ namespace UnityEngine
     {
         Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Transform parent { get; private set; }
+        internal Transform parent { get; private set; }
         internal readonly List<Transform> children = new List<Transform>();
 
         internal Transform() { }

@@ -134,9 +134,7 @@ namespace UnityEngine
     /// <summary>A perspective camera over a screen of a fixed size, pixels from the bottom left.</summary>
     public class Camera : Component
     {
-        public float fieldOfView = 60;
-        public int pixelWidth => 1280;
-        public int pixelHeight => 720;
+        const float fieldOfView = 60, pixelWidth = 1280, pixelHeight = 720;
 
         public static Camera main => Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Camera>()).FirstOrDefault();
 
