@@ -200,13 +200,13 @@ public static class Room
     }
 
     /// <summary>
-    /// A level whose calls come every 4 s and last 8 s, with a stress cap of 5.
+    /// A level whose calls come every 4 s and last 8 s, with a stress cap of 3.
     /// </summary>
     static Level MakeLevel(float seconds, int wires, int channels, int calls)
     {
         var level = ScriptableObject.CreateInstance<Level>();
         level.levelTimeLength = seconds;
-        level.levelStressCap = 5;
+        level.levelStressCap = 3;
         level.stressChangeForCallSuccess = -1;
         level.stressChangeForCallFail = 1;
         level.numberOfWires = wires;

@@ -287,7 +287,7 @@ public class JobTests
         StartLevel();
         StressLights lights = StressLights.instance;
         lights.addStress(2);
-        Assert.Equal(2, lights.lights.Count(l => l.material == lights.lightOnMaterial));
+        Assert.Equal(3, lights.lights.Count(l => l.material == lights.lightOnMaterial));
         lights.addStress(-5);
         Assert.Equal(0, lights.currentStress);
         Assert.All(lights.lights, l => Assert.Equal(lights.lightOffMaterial, l.material));
