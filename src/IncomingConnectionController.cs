@@ -126,6 +126,9 @@ public class IncomingConnectionController : MonoBehaviour
                 SocketChannelSettings channelToReceiveCall = channelsWithSlotFree[Random.Range(0, channelsWithSlotFree.Count)];
                 
                 TopSocketController.instance.setCallReceived(channelToReceiveCall, levelToRun.avgConnectionDuration);
+                // The call holds one of its channel's wires until it ends.
+                numberOfWiresInUsePerChannel[channelToReceiveCall]++;
+                StartCoroutine(freeWireWhenCallEnds(numberOfWiresInUsePerChannel, channelToReceiveCall, levelToRun.avgConnectionDuration));
                 timeOfLastCall = Time.time;
                 numberOfCallsLeftInLevel -= 1;
             }
@@ -139,6 +142,12 @@ public class IncomingConnectionController : MonoBehaviour
         // because levelBeingRun is null.
         levelBeingRun = null;
         StartCoroutine(playNextLevel());
+    }
+
+    IEnumerator freeWireWhenCallEnds(Dictionary<SocketChannelSettings, int> numberOfWiresInUsePerChannel, SocketChannelSettings channel, float lengthOfCall)
+    {
+        yield return new WaitForSeconds(lengthOfCall);
+        numberOfWiresInUsePerChannel[channel]--;
     }
 
     IEnumerator playNextLevel()

@@ -134,6 +134,16 @@ public class JobTests
         Assert.Contains("Level has more channels than cables configured - not running", log);
         Assert.Null(Controller.levelBeingRun);
         Assert.Empty(Cables);
+
+        // A second call on a channel's only wire waits until the first one ends.
+        Level oneWire = ScriptableObject.CreateInstance<Level>();
+        (oneWire.numberOfChannels, oneWire.numberOfWires, oneWire.totalCallsToReceive) = (1, 1, 2);
+        (oneWire.levelStressCap, oneWire.avgIntervalBetweenConnections, oneWire.avgConnectionDuration) = (3, 4, 8);
+        Controller.RunLevel(oneWire);
+        Do("wait 10");
+        Assert.Single(TopSocketController.instance.topSockets, t => t.currentChannel != null);
+        Do("wait 5");
+        Assert.Null(Controller.levelBeingRun);
     }
 
     [Fact]
