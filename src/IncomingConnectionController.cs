@@ -278,6 +278,9 @@ public class IncomingConnectionController : MonoBehaviour
 
     public void LostGame()
     {
+        // Losing ends the level: no more calls, no more stress and no next level.
+        StopCoroutine(runningLevelRoutine);
+        levelBeingRun = null;
         FadeCanvas.instance.setFade(true);
         StartCoroutine(RunFailedScreen());
     }

@@ -318,6 +318,10 @@ public class JobTests
         Assert.False(Source("light_failed_spark").isPlaying);
         Do("wait 0.3");
         Assert.False(Faded);
+        // The level that was running issues no more calls and goes on to no next level.
+        Do("wait 8");
+        Assert.All(TopSocketController.instance.topSockets, t => Assert.Null(t.currentChannel));
+        Assert.Empty(Cables);
     }
 
     [Fact]
