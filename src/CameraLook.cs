@@ -84,7 +84,7 @@ public class CameraLook : MonoBehaviour
         float VerticalInputAxis = Input.GetAxis("Vertical");
             float angleX = transform.rotation.eulerAngles.x;
 
-        float actualRotateSpeed = rotateSpeed * VerticalInputAxis;
+        float actualRotateSpeed = -rotateSpeed * VerticalInputAxis; // Reversed for vertical
         bool doRotation = true;
 
         // Rest pitch is 15 degrees; angleX is the offset from it, so the snap returns x to 15.
