@@ -56,11 +56,8 @@ public class CursorBehaviour : MonoBehaviour
     public void DoRaycast()
     {
         // GetMouseButtonUp is used, so left and right clicks act on button release, not press.
-        bool mouseDown = Input.GetMouseButtonUp(0);
-        bool mouseDownNow = Input.GetMouseButtonDown(0);
-
-        bool rightMouseDown = Input.GetMouseButtonUp(1);
-        bool rightMouseDownNow = Input.GetMouseButtonDown(1);
+        bool mouseUp = Input.GetMouseButtonUp(0);
+        bool rightMouseUp = Input.GetMouseButtonUp(1);
 
         Ray ray = mainCam.ScreenPointToRay(Input.mousePosition);
         
@@ -82,7 +79,7 @@ public class CursorBehaviour : MonoBehaviour
 
             // Uses a separate mask from the drag surface. An occupied socket is ignored and the
             // cable stays in hand.
-            if(mouseDown && Physics.Raycast(ray, out clickHit, Mathf.Infinity, cableInHandClickLayerMask, QueryTriggerInteraction.Ignore))
+            if(mouseUp && Physics.Raycast(ray, out clickHit, Mathf.Infinity, cableInHandClickLayerMask, QueryTriggerInteraction.Ignore))
             {
                 if (currentlyGrabbedCableSphere != null)
                 {
@@ -98,7 +95,7 @@ public class CursorBehaviour : MonoBehaviour
                 }
             }
 
-            if (rightMouseDown == true)
+            if (rightMouseUp == true)
             {
                 if (currentlyGrabbedCableSphere != null)
                 {
@@ -112,7 +109,7 @@ public class CursorBehaviour : MonoBehaviour
         {
             
             RaycastHit clickHit;
-            if (mouseDown && Physics.Raycast(ray, out clickHit, Mathf.Infinity, handFreeLayerMask, QueryTriggerInteraction.Ignore))
+            if (mouseUp && Physics.Raycast(ray, out clickHit, Mathf.Infinity, handFreeLayerMask, QueryTriggerInteraction.Ignore))
             {
                 // A click picks something up only when nothing is held.
                 if (currentlyGrabbedCableSphere == null)
@@ -148,12 +145,12 @@ public class CursorBehaviour : MonoBehaviour
         {
             // In menu, a left release outside any UI element closes the diary. A right release
             // closes it too, unless a left release already did so this frame.
-            if (!mainEventSystem.IsPointerOverGameObject() && mouseDown)
+            if (!mainEventSystem.IsPointerOverGameObject() && mouseUp)
             {
                 Diary.instance.setShowing(false);
                 setCurrentState(GameState.handFree);
             }
-            if (!mouseDown && rightMouseDown)
+            if (!mouseUp && rightMouseUp)
             {
                 Diary.instance.setShowing(false);
                 setCurrentState(GameState.handFree);

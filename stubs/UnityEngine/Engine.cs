@@ -150,15 +150,14 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly bool[] held = new bool[3], pressed = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] held = new bool[3], pressed = new bool[3], up = new bool[3];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
 
-        // The host's setters: a button's change shows as Down or Up in the next frame.
+        // The host's setters: a button's release shows as Up in the next frame.
         public static void SetMousePosition(float x, float y) => mousePosition = new Vector3(x, y, 0);
         public static void SetMouseButton(int button, bool isPressed) => pressed[button] = isPressed;
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
@@ -167,7 +166,6 @@ namespace UnityEngine
         {
             for (int b = 0; b < held.Length; b++)
             {
-                down[b] = pressed[b] && !held[b];
                 up[b] = !pressed[b] && held[b];
                 held[b] = pressed[b];
             }
@@ -175,7 +173,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (bool[] buttons in new[] { held, pressed, down, up }) Array.Clear(buttons);
+            foreach (bool[] buttons in new[] { held, pressed, up }) Array.Clear(buttons);
             axes.Clear();
             mousePosition = new Vector3(0, 0, 0);
         }
