@@ -11,12 +11,12 @@ public class Diary : MonoBehaviour
     bool sfxMuted = false;
     bool musicMuted = false;
 
-    float TimeSinceLastAction = 0f;
+    float timeOfLastAction = 0f;
 
     public bool isActive{get{
         // Uses unscaled time because the diary sets the time scale to 0. Becomes true once 0.3 s
         // have passed since the last open or close.
-        return Time.unscaledTime - TimeSinceLastAction > 0.3F;
+        return Time.unscaledTime - timeOfLastAction > 0.3F;
     }}
 
     void Awake()
@@ -30,17 +30,17 @@ public class Diary : MonoBehaviour
             Destroy(this);
         }
     }
-    public void setShowing(bool setShowing)
+    public void setShowing(bool showing)
     {
         // Acting only on a real change keeps the sound and timestamp from repeating when the same
         // value is set twice.
-        if(diaryAnim != null && diaryAnim.GetBool("InMenu") != setShowing)
+        if(diaryAnim != null && diaryAnim.GetBool("InMenu") != showing)
         {
-            TimeSinceLastAction = Time.unscaledTime;
-            diaryAnim.SetBool("InMenu",setShowing);
-            Time.timeScale = setShowing?0:1;
+            timeOfLastAction = Time.unscaledTime;
+            diaryAnim.SetBool("InMenu",showing);
+            Time.timeScale = showing?0:1;
 
-            if(setShowing)
+            if(showing)
             {
                 AudioManager.instance.Play("instructions_open");
             }
