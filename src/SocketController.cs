@@ -33,12 +33,12 @@ public class SocketController : MonoBehaviour
             instance.availableSockets.Add(socketToAdd);
         }
     }
-    public static void RemoveSocket(Socket socketToAdd)
+    public static void RemoveSocket(Socket socketToRemove)
     {
-        if(instance == null) return;;
-        if (instance.availableSockets.Contains(socketToAdd))
+        if(instance == null) return;
+        if (instance.availableSockets.Contains(socketToRemove))
         {
-            instance.availableSockets.Remove(socketToAdd);
+            instance.availableSockets.Remove(socketToRemove);
         }
     }
     public void FillRandomAvailSocketWithCableOfChannel(SocketChannelSettings channel, CableSettings cableSettings)
