@@ -49,8 +49,7 @@ public class CableGenerator : MonoBehaviour
 
                 section.meshRenderer.enabled = false;
                 
-                float hightOfSection = cableSettings.heightOfSection;
-                sectionInstance.transform.position = defaultPos + new Vector3(0, i * hightOfSection, 0);
+                sectionInstance.transform.position = defaultPos + new Vector3(0, i * cableSettings.heightOfSection, 0);
                 
                 if (i > 0)
                 {

@@ -181,8 +181,7 @@ public class IncomingConnectionController : MonoBehaviour
     /// </summary>
     public SocketChannelSettings[] getRandomChannels(int numberOfChannelToGrab)
     {
-        List<SocketChannelSettings> channelsToPickFrom = new List<SocketChannelSettings>();
-        channelsToPickFrom = HayWiresSettings.socketSettings.availableChannels.ToList();
+        List<SocketChannelSettings> channelsToPickFrom = HayWiresSettings.socketSettings.availableChannels.ToList();
         
         List<SocketChannelSettings> channelsGrabbed = new List<SocketChannelSettings>();
         
